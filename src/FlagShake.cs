@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class FlagShake : MonoBehaviour
+{
+	public FlagShake()
+	{
+	}
+	void Start()
+	{
+	}
+	
+
+	void Update ()
+	{
+	}
+
+
+
+    public void flagShake()
+    {
+        // Requires an iTweenEvent named "flagShake" on this same object.
+        iTweenEvent.GetEvent(gameObject, "flagShake").Play();
+    }
+
+}
