@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using WelnoVan;
+using EleckTek;
 
 /// <summary>
 /// Generic back button whose flags can also open settings or the shop, resume the game, and choose

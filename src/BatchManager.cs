@@ -73,7 +73,7 @@ public class BatchManager : Singleton<BatchManager> {
 		if (!LevelMenuTracker.Instance.InGameScene && mainMenuPopUp != null) { //if in game, will be null
 			pQueue = GameObject.Find("_PanelQueue").GetComponent<PanelQueue>();
 			if(pQueue){
-				mainMenuPopUp.GetComponentsInChildren<UILabel>()[0].text = rewardText;
+				mainMenuPopUp.GetComponentsInChildren<UILabel>(true)[0].text = rewardText;
 				// The current top panel is hidden before the popup is pushed so only the popup is
 				// visible; PeekPanel is assumed to return a panel.
 				NGUITools.SetActive(pQueue.PeekPanel(), false);
@@ -115,7 +115,7 @@ public class BatchManager : Singleton<BatchManager> {
 		if (!LevelMenuTracker.Instance.InGameScene && mainMenuPopUp != null) { //if in game, will be null
 			pQueue = GameObject.Find("_PanelQueue").GetComponent<PanelQueue>();
 			if(pQueue){
-				mainMenuPopUp.GetComponentsInChildren<UILabel>()[0].text = rewardText;
+				mainMenuPopUp.GetComponentsInChildren<UILabel>(true)[0].text = rewardText;
 				NGUITools.SetActive(pQueue.PeekPanel(), false);
 				pQueue.PushPanel(mainMenuPopUp);
 				NGUITools.SetActive(mainMenuPopUp, true);

@@ -8,7 +8,7 @@ public class GenConsumable : MonoBehaviour {
 	void Awake() {
 		GameObject go;
         // Consumables must not be empty; the picked prefab keeps its own rotation.
-        int randCons = Random.Range(0, consumables.Length-1);
+        int randCons = Random.Range(0, consumables.Length);
         go = (GameObject)Instantiate(consumables[randCons], transform.position, consumables[randCons].transform.rotation);
 		
 		if(isSpikeTrapConsumable) {
