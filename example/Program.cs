@@ -25,7 +25,8 @@ public static class Commands
 	{
 		var o = new StringBuilder();
 		var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-		string arg = words.Length > 1 ? words[1].Trim() : "", scene = Host.CurrentScene;
+		string arg = words.Length > 1 ? words[1].Trim() : "";
+		int loads = Host.Loads;
 		try
 		{
 			switch (words.Length > 0 ? words[0] : "")
@@ -61,13 +62,12 @@ public static class Commands
 		}
 		catch (Exception e) { o.AppendLine("error: " + (e.InnerException ?? e).Message); }
 		if (Application.HasQuit) o.AppendLine("[application quit]");
-		if (Host.CurrentScene != scene) { Host.Step(2); o.AppendLine("[scene " + Host.CurrentScene + "]"); } // its first frames show before a tap
+		if (Host.Loads != loads) { Host.Step(2); o.AppendLine("[scene " + Host.CurrentScene + "]"); } // its first frames show before a tap
 		return o.ToString();
 	}
 
 	static bool Active(GameObject go) => go.activeInHierarchy;
 
-	// The stand-in's PlayerPrefs has no key list (nor has Unity's): read its store.
 	static string Path(GameObject go) => go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
 
 	static GameObject Find(string name) => GameObject.Find(name) ?? Host.AllObjects.FirstOrDefault(g => g.name == name || Path(g).EndsWith("/" + name));

@@ -42,7 +42,7 @@ public class PauseBackground : MonoBehaviour
     {
         float alpha = widget.alpha;
         
-        for (float t = 0f; t < 1f; t += Time.deltaTime / aTime)
+        for (float t = 0f; t < 1f; t += Time.unscaledDeltaTime / aTime)
         {
             widget.alpha = Mathf.Lerp(alpha, aValue, t);
             yield return null;

@@ -15,6 +15,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 
 		public static string CurrentScene { get; private set; } = "";
+		public static int Loads { get; private set; }
 		public static IEnumerable<GameObject> AllObjects => Engine.SceneObjects();
 
 		public static void Reset()
@@ -46,6 +47,7 @@ namespace UnityEngine
 			}
 			foreach (GameObject go in Engine.SceneObjects()) if (go.transform.parent == null && !go.keep) Engine.DestroyNow(go);
 			CurrentScene = name;
+			Loads++;
 			Engine.building = true;
 			try { build(); }
 			finally { Engine.building = false; }

@@ -12,6 +12,7 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
+		public static float unscaledDeltaTime => Host.FrameDelta;
 		public static float timeScale { get; set; } = 1;
 		internal static int frameCount;
 		internal static float realTime;
