@@ -5,24 +5,6 @@ using Xunit;
 // Jobs 21-28: winning a level, the tools, pause, the video gift, the score display and the demo world.
 public class LevelEndJobTests : GameTest
 {
-	// A level as the menu starts it (LevelButton / NewGameButton / ContinueGameButton set these), over saved prefs.
-	internal static void Play(int world, int level, bool story, params (string key, int value)[] prefs)
-	{
-		Scenes.Setup();
-		PlayerPrefs.SetInt("PopUpHelpScreenBasicShown", 1);
-		foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
-		var menu = LevelMenuTracker.Instance;
-		(menu.WorldMenu, menu.Level, menu.StoryMode, menu.InGameScene) = (world, level, story, true);
-		Host.Load("World");
-		Host.Step(2);
-	}
-
-	internal static void Roll(string drag, string seconds) => Run("tap DrawButton", "wait 1", drag, "tap GoButton", "wait " + seconds);
-
-	internal static void NoErrors() => Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error: "));
-
-	internal static int Played(string obj, string tween) => iTweenEvent.GetEvent(GameObject.Find(obj), tween).playCount;
-
 	static int XMarks => Host.AllObjects.Count(g => g.name == "XMark(Clone)");
 
 	[Fact]
@@ -30,7 +12,7 @@ public class LevelEndJobTests : GameTest
 	{
 		Start("World");
 		Run("tap CloseButton");
-		Roll("drag -8,0 8,0", "14");
+		Go("-8,0 8,0", 14);
 		Assert.True(Shown("Level Complete Panel Arcade"));
 		Assert.Equal(("2", "98", "138"), (Text("NumStarsLabel"), Text("ScoreLabelFinal"), Text("LevelScoreLabel")));
 		Assert.Equal((3, 1, 1), (Pref("World1Level1StarRating"), Pref("World1Progress"), Pref("NumberOfLevelCompletions")));
@@ -93,7 +75,7 @@ public class LevelEndJobTests : GameTest
 	{
 		Start("World");
 		Run("tap CloseButton");
-		Roll("drag -8,0 8,0", "2");
+		Go("-8,0 8,0", 2);
 		Run("tap PauseButton", "wait 1");
 		var dragon = GameObject.Find("Dragon").transform;
 		var at = dragon.position;
@@ -112,7 +94,7 @@ public class LevelEndJobTests : GameTest
 	public void FreeItemsForAVideo()
 	{
 		Play(1, 1, false, ("NumberOfLevelCompletions", 4));
-		Roll("drag -8,0 8,0", "14");
+		Go("-8,0 8,0", 14);
 		Run("tap FreeItemsButton");
 		Assert.True(Shown("Panel-VideoAd") && !Shown("Level Complete Panel Arcade"));
 		Run("tap VideoAdCancelButton");
@@ -142,7 +124,7 @@ public class LevelEndJobTests : GameTest
 		Start("_Demo_MainMenu");
 		Run("tap PlayButton", "tap Level1", "tap CloseButton");
 		Assert.Equal("_Demo_World", Host.CurrentScene);
-		Roll("drag -8,0 8,0", "14");
+		Go("-8,0 8,0", 14);
 		Run("tap FullGameButton");
 		Assert.True(Shown("Full Game Panel"));
 		Run("tap Full Game Panel/Anchor/Offset/LevelSelectButton");

@@ -6,23 +6,6 @@ using Xunit;
 // Jobs 12-20: playing a level in the `World` scene.
 public class PlayJobTests : GameTest
 {
-	// As LevelButton / NewGameButton do from the menu: the tracker's world, level and mode, then `World`. The help
-	// pop-ups count as seen unless prefs say otherwise; prefs are what earlier play would have saved.
-	internal static void Play(int world, int level, bool story = false, params (string key, int value)[] prefs)
-	{
-		Start("_MainMenu");
-		PlayerPrefs.SetInt("PopUpHelpScreenBasicShown", 1);
-		PlayerPrefs.SetInt("PopUpHelpScreenCheckpointShown", 1);
-		foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
-		var menu = LevelMenuTracker.Instance;
-		(menu.WorldMenu, menu.Level, menu.StoryMode, menu.InGameScene) = (world, level, story, true);
-		Host.Load("World");
-		Host.Step(2);
-	}
-
-	// Draw mode, a drag from the dragon through the points, Go, then game time.
-	internal static string Go(string points, float seconds) => Run("tap DrawButton", "wait 1", "drag " + points, "tap GoButton", "wait " + seconds);
-
 	// The clips of every sound that plays during the next seconds of game time.
 	internal static List<string> Hear(float seconds)
 	{
@@ -36,13 +19,10 @@ public class PlayJobTests : GameTest
 	}
 
 	internal static Vector3 At(string name) => GameObject.Find(name).transform.position;
-	internal static bool Enabled(string name) => GameObject.Find(name).GetComponent<UIButton>().isEnabled;
 	internal static float Y(string name) => GameObject.Find(name).transform.localPosition.y;
 	internal static List<Vector3> Path => GameObject.Find("Dragon").GetComponent<PathFollower>().currentPath;
 	internal static float Bar => GameObject.Find("ProgressBar").GetComponent<UISlider>().sliderValue;
 	internal static bool Visible(string name) => GameObject.Find(name + "/Model").GetComponent<Renderer>().enabled;
-	internal static int Played(string name, string tween) => iTweenEvent.GetEvent(GameObject.Find(name), tween).playCount;
-	internal static void NoErrors() => Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error: "));
 
 	[Fact]
 	public void SetUpTheLevel()

@@ -1,13 +1,12 @@
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
-using static LevelEndJobTests;
 
 // The rules under jobs 21-26: level and story scores, star ratings, the last level of a world, tool counts,
 // the video ad's other results and the back key in a level.
 public class ScoreRuleTests : GameTest
 {
-	const string Spikes13 = "drag -10,0 10,0", Win13 = "drag -10,0 -5,0 -3,3 3,3 5,0 10,0", Win14 = "drag -10,0 -5,3 0,-3 5,3 10,0";
+	const string Spikes13 = "-10,0 10,0", Win13 = "-10,0 -5,0 -3,3 3,3 5,0 10,0", Win14 = "-10,0 -5,3 0,-3 5,3 10,0";
 
 	static string Events(string panel) => string.Join(",", GameObject.Find(panel).GetComponent<PlayMakerFSM>().Fsm.Events);
 
@@ -17,8 +16,8 @@ public class ScoreRuleTests : GameTest
 	public void LevelScoreIsDividedByDeathsAndFloorsAt13()
 	{
 		Play(1, 3, true, ("World1NumLives", 9), ("World1CurrentScore", 50), ("World1CurrentLevel", 3));
-		for (int i = 0; i < 7; i++) Roll(Spikes13, "6");
-		Roll(Win13, "10");
+		for (int i = 0; i < 7; i++) Go(Spikes13, 6);
+		Go(Win13, 10);
 		Assert.Equal("13", Text("Level Complete Panel Story/Anchor/Offset/ScoreLabelFinal"));
 		Assert.Equal((83, 4, 2, 3), (Pref("World1CurrentScore"), Pref("World1CurrentLevel"), Pref("World1NumLives"), Pref("World1Progress")));
 		NoErrors();
@@ -29,9 +28,9 @@ public class ScoreRuleTests : GameTest
 	public void StarRatingThresholdsAndOnlyRaised()
 	{
 		Play(1, 3, false, ("World1Level3StarRating", 2));
-		Roll(Spikes13, "6");
-		Roll(Spikes13, "6");
-		Roll(Win13, "12");
+		Go(Spikes13, 6);
+		Go(Spikes13, 6);
+		Go(Win13, 12);
 		Assert.Equal("ShowStar1", Events("Level Complete Panel Arcade"));
 		Assert.Equal(2, Pref("World1Level3StarRating"));
 		NoErrors();
@@ -43,7 +42,7 @@ public class ScoreRuleTests : GameTest
 	public void StoryFinalLevelUnlocksTheNextWorldAndSavesTheHighScoreWithLives()
 	{
 		Play(1, 4, true, ("World1NumLives", 3), ("World1CurrentScore", 500), ("World1CurrentLevel", 4), ("WorldsUnlocked", 1));
-		Roll(Win14, "16");
+		Go(Win14, 16);
 		int high = Pref("World1HighScore");
 		Assert.Equal(500 + 98 + 3 * 20 + 3 * 100, high); // running score, level score, 3 stars, 3 lives
 		Assert.Equal((2, 0, 0, 0), (Pref("WorldsUnlocked"), Pref("World1CurrentScore"), Pref("World1CurrentLevel"), Pref("World1NumLives")));
@@ -59,7 +58,7 @@ public class ScoreRuleTests : GameTest
 	public void NextLevelButtonOnAWorldsLastLevel()
 	{
 		Play(1, 4, false);
-		Roll(Win14, "3");
+		Go(Win14, 3);
 		for (int i = 0; i < 100 && !Shown("Level Complete Panel Arcade"); i++) Run("wait 0.1");
 		Run("tap NextLevelButton");
 		Assert.Equal("World", Host.CurrentScene);
@@ -75,7 +74,7 @@ public class ScoreRuleTests : GameTest
 	public void StoryLevelCompleteCountsTheScoreAndHasNoRestart()
 	{
 		Play(1, 1, true);
-		Roll("drag -8,0 8,0", "12");
+		Go("-8,0 8,0", 12);
 		Assert.True(Shown("Level Complete Panel Story"));
 		Assert.Equal("138", Text("ScoreLabel"));
 		Assert.Null(GameObject.Find("Level Complete Panel Story/Anchor/Offset/RestartButton"));
@@ -103,7 +102,7 @@ public class ScoreRuleTests : GameTest
 	public void SkippedVideoGivesNothing()
 	{
 		Play(1, 1, false, ("NumberOfLevelCompletions", 4));
-		Roll("drag -8,0 8,0", "14");
+		Go("-8,0 8,0", 14);
 		Advertisement.NextResult = ShowResult.Skipped;
 		Run("tap FreeItemsButton", "tap VideoAdDoneButton");
 		Assert.Equal((0, 0, 0, 5), (Pref("NumberOfMarkers"), Pref("NumberOfXMarks"), Pref("NumberOfExtraLives"), Pref("NumberOfLevelCompletions")));
