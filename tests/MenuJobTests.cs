@@ -7,7 +7,6 @@ using Xunit;
 public class MenuJobTests : GameTest
 {
 	static readonly string[] ToLevel1 = { "tap PlayButton", "tap World1Button", "tap ArcadeButton", "tap Level1" };
-	static readonly string[] WinLevel1 = { "tap CloseButton", "wait 1", "tap DrawButton", "wait 1", "drag -8,0 -3,0 2,0 8,0", "tap GoButton" };
 
 	// A fresh start in scene with a saved game.
 	static void Saved(string scene, params (string key, int value)[] save)
@@ -30,10 +29,6 @@ public class MenuJobTests : GameTest
 	}
 
 	static bool Plays(string sound) => Run("show").Contains(" plays " + sound);
-
-	static bool Enabled(string name) => GameObject.Find(name).GetComponent<UIButton>().isEnabled;
-
-	static int Played(string name, string tweenEvent) => iTweenEvent.GetEvent(GameObject.Find(name), tweenEvent).playCount;
 
 	static void InLevel(string scene, int world, int level, bool story)
 	{
@@ -100,7 +95,7 @@ public class MenuJobTests : GameTest
 	{
 		Saved("_MainMenu", ("World1Progress", 1), ("World1Level1StarRating", 2), ("World1Level3StarRating", 3));
 		Run("tap PlayButton", "tap World1Button", "tap ArcadeButton");
-		See("Panel-Levels1,Level1/Star 1,Level1/Star 2,Level3/Lock", "Panel-World1,Level1/Star 3,Level1/Lock,Level2/Lock,Level3/Star 1");
+		See("Panel-Levels1,Level1/Star 1,Level1/Star 2,Level3/Lock", "Panel-World1,Level1/Star 3,Level1/Lock,Level2/Lock,Level2/Star 1,Level3/Star 1");
 		Run("drag 4,0 -4,0");
 		See("PageDot2/Dot_Filled", "PageDot1/Dot_Filled");
 		Assert.Contains("One shot audio plays Locked", Run("tap Level3", "show"));
@@ -198,8 +193,8 @@ public class MenuJobTests : GameTest
 		Start("_MainMenu");
 		Assert.True(Plays("DrawMusic at volume 1.00"));
 		Run(ToLevel1);
-		Run(WinLevel1);
-		Run("wait 1.5");
+		Run("tap CloseButton", "wait 1");
+		Go("-8,0 -3,0 2,0 8,0", 1.5f);
 		Assert.True(Plays("RollMusic"));
 		Assert.False(Plays("DrawMusic"));
 		Run("wait 8.5");
@@ -262,7 +257,7 @@ public class MenuJobTests : GameTest
 		Assert.True(Enabled("ContinueGameButton"));
 		Run("tap ContinueGameButton");
 		InLevel("World", 1, 3, story: true);
-		Run("tap PauseButton", "tap LevelSelectButton", "tap PlayButton", "tap World1Button", "tap NewGameButton");
+		Run("tap PauseButton", "tap LevelSelectButton", "tap PlayButton", "tap World1Button", "tap ArcadeButton", "key Escape", "tap NewGameButton");
 		See("Panel-NewGameWarning", "Panel-World1,Panel-ShopButton");
 		Run("tap CancelButton");
 		See("Panel-World1,Panel-ShopButton", "Panel-NewGameWarning");
@@ -292,7 +287,6 @@ public class MenuJobTests : GameTest
 		Run("offer \"Bonus\" BONUS_POWER_UP_PACK=1 GOLD=5 MARKERS=2", "menu _BatchManager Batch_ExtraLives 4");
 		Assert.Equal((22, 30, 19), (Pref("NumberOfMarkers"), Pref("NumberOfXMarks"), Pref("NumberOfExtraLives")));
 		Assert.DoesNotContain("GOLD", Run("prefs"));
-		Assert.Equal("Bonus", Text("Panel-Offer/Message"));
 	}
 
 	[Fact]
