@@ -15,13 +15,12 @@ public static class Build
 		return go;
 	}
 
-	public static GameObject Button<T>(string name, GameObject parent) where T : Component
+	public static T Button<T>(string name, GameObject parent) where T : Component
 	{
 		var go = Obj(name, parent);
 		go.AddComponent<UIButton>();
 		go.AddComponent<BoxCollider>();
-		go.AddComponent<T>();
-		return go;
+		return go.AddComponent<T>();
 	}
 
 	public static UILabel Label(string name, GameObject parent, string text = "")
@@ -36,10 +35,10 @@ public static class Build
 		return new AudioClip(name, length);
 	}
 
-	// A named tween event (editor data) on the object, for iTweenEvent.GetEvent.
-	public static void Event(GameObject go, string name)
+	// Named tween events (editor data) on the object, for iTweenEvent.GetEvent.
+	public static void Events(GameObject go, params string[] names)
 	{
-		go.AddComponent<iTweenEvent>().tweenName = name;
+		foreach (string name in names) go.AddComponent<iTweenEvent>().tweenName = name;
 	}
 
 	// The objects every scene holds and that outlive loads: the music player and the Batch manager.

@@ -29,7 +29,7 @@ public static class MenuScenes
 
 	static BackButton Back(GameObject panel, GameObject previous = null, string name = "BackButton")
 	{
-		var back = Build.Button<BackButton>(name, panel).GetComponent<BackButton>();
+		var back = Build.Button<BackButton>(name, panel);
 		back.currentPanel = panel;
 		back.previousPanel = previous;
 		back.usePanelQueue = previous == null;
@@ -43,7 +43,7 @@ public static class MenuScenes
 		Build.Obj("Clouds Plane").AddComponent<ScreenFit>();
 		var clouds = Build.Obj("Clouds");
 		clouds.AddComponent<CloudMovement>().resetPos = new Vector3(-20, 1, 0);
-		Build.Event(clouds, "CloudsFullMovement");
+		Build.Events(clouds, "CloudsFullMovement");
 		Build.Obj("_MessengerHelper").AddComponent<MessengerHelper>();
 		Build.Button<SkipIntro>("SkipIntroButton", null);
 	}
@@ -66,46 +66,45 @@ public static class MenuScenes
 		var levelPanels = new GameObject[4];
 		for (int w = 1; w <= (demo ? 1 : 4); w++) levelPanels[w - 1] = LevelPanel(ui, w, demo, loading, settings);
 
-		var play = Build.Button<PlayButton>("PlayButton", main).GetComponent<PlayButton>();
+		var play = Build.Button<PlayButton>("PlayButton", main);
 		play.worldSelectPanel = demo ? levelPanels[0] : worlds;
 		play.settingsPanelAndroid = settings;
 		play.panelToHide = main;
-		var cred = Build.Button<CreditsButton>("CreditsButton", main).GetComponent<CreditsButton>();
+		var cred = Build.Button<CreditsButton>("CreditsButton", main);
 		cred.creditsPanel = credits; cred.mainMenuPanel = main; cred.shopButtonPanel = shopButtons; cred.settingsMenuPanel = settings;
-		var helpButton = Build.Button<HelpButton>("HelpButton", main).GetComponent<HelpButton>();
+		var helpButton = Build.Button<HelpButton>("HelpButton", main);
 		helpButton.helpPanel = help; helpButton.panelToHide = main;
 		Build.Button<MarsMinerButton>("MarsMinerButton", main);
 
 		Build.Button<SettingsButton>("SettingsButton", settings);
 		var menu = Build.Obj("SettingsMenu", settings);
 		menu.AddComponent<SettingsMenu>();
-		Build.Event(menu, "showSettingsMenu");
-		Build.Event(menu, "hideSettingsMenu");
-		Sign("Mute", Build.Button<SoundButton>("SoundButton", menu), "muted");
+		Build.Events(menu, "showSettingsMenu", "hideSettingsMenu");
+		Sign("Mute", Build.Button<SoundButton>("SoundButton", menu).gameObject, "muted");
 		Build.Button<GameCenterButton>("GameCenterButton", menu);
 		Build.Button<RateButton>("RateButton", menu);
 
-		var shopButton = Build.Button<ShopButton>("ShopButton", shopButtons).GetComponent<ShopButton>();
+		var shopButton = Build.Button<ShopButton>("ShopButton", shopButtons);
 		shopButton.shopMenuPanel = shop; shopButton.settingsPanelAndroid = settings; shopButton.shopButtonPanel = shopButtons; shopButton.panelToHide = main;
 		var spinner = Panel("Progress", shop);
 		foreach (var product in new[] { "bonus_power_up_pack", "extra_lives" })
 		{
-			var buy = Build.Button<PurchaseButton>("Buy " + product, shop).GetComponent<PurchaseButton>();
+			var buy = Build.Button<PurchaseButton>("Buy " + product, shop);
 			buy.productID = product; buy.progressIndicator = spinner; buy.cannotBuySound = Build.Clip("CannotBuy");
 		}
 		Restore(Back(shop), settings, shopButtons);
 		Restore(Back(credits, main), settings, shopButtons);
 		Back(help, main);
-		var next = Build.Button<ShowPanel>("NextButton", help).GetComponent<ShowPanel>();
+		var next = Build.Button<ShowPanel>("NextButton", help);
 		next.panelToShow = help2; next.panelToHide = help;
 		var close = Build.Button<CloseButton>("CloseButton", help2);
-		close.GetComponent<CloseButton>().thisPanel = help2;
-		close.AddComponent<ShowPanel>().panelToShow = main;
+		close.thisPanel = help2;
+		close.gameObject.AddComponent<ShowPanel>().panelToShow = main;
 
-		Build.Button<NewGameWarningOkButton>("OkButton", warning).GetComponent<NewGameWarningOkButton>().loadingPanel = loading;
+		Build.Button<NewGameWarningOkButton>("OkButton", warning).loadingPanel = loading;
 		var cancel = Build.Button<NewGameWarningCancelButton>("CancelButton", warning);
-		cancel.GetComponent<NewGameWarningCancelButton>().thisPanel = warning;
-		var cancelBack = cancel.AddComponent<BackButton>();
+		cancel.thisPanel = warning;
+		var cancelBack = cancel.gameObject.AddComponent<BackButton>();
 		cancelBack.usePanelQueue = true; cancelBack.currentPanel = warning;
 		Restore(cancelBack, null, shopButtons);
 
@@ -145,8 +144,8 @@ public static class MenuScenes
 
 	static void WorldButton(GameObject worlds, int w, GameObject worldPanel)
 	{
-		var go = Build.Button<WorldButton>("World" + w + "Button", worlds);
-		var b = go.GetComponent<WorldButton>();
+		var b = Build.Button<WorldButton>("World" + w + "Button", worlds);
+		var go = b.gameObject;
 		b.world = w; b.worldNumLevels = worldPanel ? LevelsPerWorld[w - 1] : 1; b.comingSoon = !worldPanel;
 		b.worldMenuPanel = worldPanel; b.currentPanel = worlds; b.lockedAudioClip = Build.Clip("Locked");
 		Sign("lock", go, "locked"); Sign("Coming Soon", go, "Coming Soon");
@@ -156,12 +155,12 @@ public static class MenuScenes
 	static GameObject WorldPanel(GameObject ui, int w, GameObject[] levelPanels, GameObject warning, GameObject loading, GameObject shopButtons)
 	{
 		var panel = Panel("Panel-World" + w, ui);
-		var ng = Build.Button<NewGameButton>("NewGameButton", panel).GetComponent<NewGameButton>();
+		var ng = Build.Button<NewGameButton>("NewGameButton", panel);
 		ng.thisPanel = panel; ng.loadingPanel = loading; ng.warningPanel = warning; ng.shopButtonPanel = shopButtons;
 		var cont = Build.Button<ContinueGameButton>("ContinueGameButton", panel);
-		cont.GetComponent<ContinueGameButton>().loadingPanel = loading;
-		cont.GetComponent<ContinueGameButton>().buttonSprite = Build.Obj("Sprite", cont);
-		var arcade = Build.Button<ArcadeButton>("ArcadeButton", panel).GetComponent<ArcadeButton>();
+		cont.loadingPanel = loading;
+		cont.buttonSprite = Build.Obj("Sprite", cont.gameObject);
+		var arcade = Build.Button<ArcadeButton>("ArcadeButton", panel);
 		arcade.currentPanel = panel;
 		arcade.world1LevelPanel = levelPanels[0]; arcade.world2LevelPanel = levelPanels[1];
 		arcade.world3LevelPanel = levelPanels[2]; arcade.world4LevelPanel = levelPanels[3];
@@ -191,8 +190,8 @@ public static class MenuScenes
 		Scroll(center, 0, true);
 		for (int l = 1; l <= n; l++)
 		{
-			var go = Build.Button<LevelButton>("Level" + l, pages[(l - 1) / perPage]);
-			var b = go.GetComponent<LevelButton>();
+			var b = Build.Button<LevelButton>("Level" + l, pages[(l - 1) / perPage]);
+			var go = b.gameObject;
 			b.level = l; b.demo = demo; b.loadingPanel = loading;
 			b.unlockedAudioClip = Build.Clip("LevelUnlocked"); b.lockedAudioClip = Build.Clip("Locked");
 			Sign("Lock", go, "locked");

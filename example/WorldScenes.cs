@@ -193,9 +193,9 @@ public static class WorldScenes
 		var pause = Panel("Panel-Pause", ui, out GameObject pauseOffset);
 		var pauseButton = HudButton<PauseButton>("PauseButton", hud, 0);
 		pauseButton.GetComponent<PauseButton>().pausePanel = pause;
-		var resume = Btn<ResumeButton>("ResumeButton", pauseOffset);
+		var resume = Button<ResumeButton>("ResumeButton", pauseOffset);
 		(resume.gamePanel, resume.panelToHide) = (hud, pause);
-		var back = Btn<BackButton>("BackButton", pauseOffset);
+		var back = Button<BackButton>("BackButton", pauseOffset);
 		(back.unpause, back.currentPanel, back.previousPanel) = (true, pause, hud);
 		Label("LevelText", pauseOffset).gameObject.AddComponent<PauseMenuLevelText>();
 		var loading = Obj("Panel-Loading", ui);
@@ -209,10 +209,10 @@ public static class WorldScenes
 		dim.AddComponent<BoxCollider>().enabled = false;
 		var shop = Panel("Panel-Shop", ui, out GameObject shopOffset);
 		foreach (string id in new[] { "xmarks_pack", "markers_pack", "extra_lives_pack" })
-			Btn<PurchaseButton>("PurchaseButton " + id, shopOffset).productID = id;
-		var shopBack = Btn<BackButton>("ShopBackButton", shopOffset);
+			Button<PurchaseButton>("PurchaseButton " + id, shopOffset).productID = id;
+		var shopBack = Button<BackButton>("ShopBackButton", shopOffset);
 		(shopBack.currentPanel, shopBack.previousPanel) = (shop, pause);
-		var shopButton = Btn<ShopButtonGame>("ShopButtonGame", hud);
+		var shopButton = Button<ShopButtonGame>("ShopButtonGame", hud);
 		(shopButton.pause, shopButton.pauseButton, shopButton.shopPanel, shopButton.panelToHide) = (true, pauseButton, shop, pause);
 
 		// The end-of-level panels.
@@ -235,14 +235,14 @@ public static class WorldScenes
 		game.extraLifePanelStory = game.retryLevelPanelStory = Panel("Panel-ExtraLife", ui, out GameObject lifeOffset);
 		game.extraLifePanelStory.AddComponent<PlayMakerFSM>();
 		var holder = Obj("Holder", lifeOffset);
-		var lifeBack = Btn<ExtraLifeBackButton>("CloseButton", holder);
+		var lifeBack = Button<ExtraLifeBackButton>("CloseButton", holder);
 		(lifeBack.currentPanel, lifeBack.failedPanel) = (game.extraLifePanelStory, gameOver);
 		var life = Counted<ExtraLifeButton>("ExtraLifeButton", holder);
 		(life.forGameOverScreen, life.particleEffectPrefab) = (true, Fx("ExtraLifeParticle"));
-		var done = Btn<VideoAdDoneButton>("VideoAdDoneButton", videoOffset);
+		var done = Button<VideoAdDoneButton>("VideoAdDoneButton", videoOffset);
 		(done.videoAdPanel, done.pickupMarkerPrefab, done.pickupXMarkPrefab, done.pickupExtraLifePrefab, done.giftboxClip) =
 			(video, markerPickup, xMarkPickup, lifePickup, Clip("giftbox"));
-		Btn<VideoAdCancelButton>("VideoAdCancelButton", videoOffset).videoAdPanel = video;
+		Button<VideoAdCancelButton>("VideoAdCancelButton", videoOffset).videoAdPanel = video;
 
 		// Help pop-ups, shown once each, and the popup for redeemed offers.
 		var help = Obj("_PopUpHelp", ui).AddComponent<PopUpHelpScreen>();
@@ -384,13 +384,13 @@ public static class WorldScenes
 		next.finalScorePanel = finalScore;
 		LoadingButton<RestartButton>("RestartButton", offset, loading);
 		LoadingButton<LevelSelectButton>("LevelSelectButton", offset, loading);
-		var free = Btn<FreeItemsButton>("FreeItemsButton", offset);
+		var free = Button<FreeItemsButton>("FreeItemsButton", offset);
 		(free.videoAdPanel, free.panelToHide, free.levelCompletePanel) = (video, panel, true);
 		var stars = Label("NumStarsLabel", offset, "0").gameObject.AddComponent<NumStarsLabel>();
 		(stars.scoreFlash3D, stars.bonusPointSound) = (flash, Clip("bonusPoint"));
 		Label("ScoreLabelFinal", offset, "0").gameObject.AddComponent<ScoreLabelFinal>().scoreFlash3D = flash;
 		Label("LevelScoreLabel", offset, "0").gameObject.AddComponent<ScoreLableFinalLevelScore>();
-		if (fullGame) Btn<DemoShowFullGameMenu>("FullGameButton", offset).FullGamePanel = fullGame;
+		if (fullGame) Button<DemoShowFullGameMenu>("FullGameButton", offset).FullGamePanel = fullGame;
 		return panel;
 	}
 
@@ -407,7 +407,7 @@ public static class WorldScenes
 	{
 		var panel = Obj(name, help.gameObject);
 		Label("Text", panel, text);
-		Btn<CloseButton>("CloseButton", panel).thisPanel = panel;
+		Button<CloseButton>("CloseButton", panel).thisPanel = panel;
 		panel.SetActive(false);
 		return panel;
 	}
@@ -425,7 +425,7 @@ public static class WorldScenes
 	// A HUD button under its own anchor (the button tweens the anchor); hidden ones start below the screen, disabled.
 	static GameObject HudButton<T>(string name, GameObject hud, float y) where T : Component
 	{
-		var button = Button<T>(name, Obj(name + " Anchor", hud));
+		var button = Button<T>(name, Obj(name + " Anchor", hud)).gameObject;
 		button.transform.localPosition = new Vector3(0, y, 0);
 		if (y != 0) button.GetComponent<UIButton>().isEnabled = false;
 		return button;
@@ -433,16 +433,14 @@ public static class WorldScenes
 
 	static T LoadingButton<T>(string name, GameObject parent, GameObject loading) where T : Component
 	{
-		var button = Btn<T>(name, parent);
+		var button = Button<T>(name, parent);
 		typeof(T).GetField("loadingPanel").SetValue(button, loading);
 		return button;
 	}
 
-	static T Btn<T>(string name, GameObject parent) where T : Component => Button<T>(name, parent).GetComponent<T>();
-
 	static T Counted<T>(string name, GameObject parent) where T : Component
 	{
-		var button = Btn<T>(name, parent);
+		var button = Button<T>(name, parent);
 		Label("Count", button.gameObject, "0");
 		return button;
 	}
@@ -469,11 +467,6 @@ public static class WorldScenes
 		var a = go.AddComponent<Animation>();
 		foreach (string c in clips) a.AddClip(c, 0.5f);
 		return a;
-	}
-
-	static void Events(GameObject go, params string[] names)
-	{
-		foreach (string n in names) Event(go, n);
 	}
 
 	static BoxCollider Box(GameObject go, float size)

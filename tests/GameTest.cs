@@ -5,9 +5,11 @@ using Xunit;
 // Each test starts the program afresh in a scene and drives it with the example's typed commands.
 public abstract class GameTest
 {
-	protected static void Start(string scene)
+	// A fresh start in scene, over what an earlier run saved.
+	protected static void Start(string scene, params (string key, int value)[] saved)
 	{
 		Scenes.Setup();
+		foreach (var (key, value) in saved) PlayerPrefs.SetInt(key, value);
 		Host.Load(scene);
 		Host.Step(2);
 	}

@@ -8,18 +8,9 @@ public class MenuJobTests : GameTest
 {
 	static readonly string[] ToLevel1 = { "tap PlayButton", "tap World1Button", "tap ArcadeButton", "tap Level1" };
 
-	// A fresh start in scene with a saved game.
-	static void Saved(string scene, params (string key, int value)[] save)
-	{
-		Scenes.Setup();
-		foreach (var (key, value) in save) PlayerPrefs.SetInt(key, value);
-		Host.Load(scene);
-		Host.Step(2);
-	}
-
 	// Quit and start again in scene, keeping what is saved.
 	static void Restart(string scene) =>
-		Saved(scene, Run("prefs").Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Split(" = ")).Select(p => (p[0], int.Parse(p[1]))).ToArray());
+		Start(scene, Run("prefs").Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Split(" = ")).Select(p => (p[0], int.Parse(p[1]))).ToArray());
 
 	// Each comma-separated name is shown, or hidden.
 	static void See(string shown, string hidden = "")
@@ -67,7 +58,7 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void ChooseAWorld()
 	{
-		Saved("_MainMenu", ("World1Level1StarRating", 2), ("World1Level4StarRating", 3), ("World2Level1StarRating", 1), ("World1HighScore", 1234));
+		Start("_MainMenu", ("World1Level1StarRating", 2), ("World1Level4StarRating", 3), ("World2Level1StarRating", 1), ("World1HighScore", 1234));
 		Run("tap PlayButton");
 		See("World2Button/lock,World5Button/Coming Soon", "World1Button/lock");
 		Assert.Equal("5/12", Text("World1Button/Star_progress"));
@@ -82,7 +73,7 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void StoryNewGameOrContinue()
 	{
-		Saved("_MainMenu", ("WorldsUnlocked", 2));
+		Start("_MainMenu", ("WorldsUnlocked", 2));
 		Run("tap PlayButton", "tap World2Button");
 		Assert.False(Enabled("ContinueGameButton"));
 		Assert.Equal("2", Text("Panel-World2/WorldNumber"));
@@ -93,7 +84,7 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void ArcadeChooseALevel()
 	{
-		Saved("_MainMenu", ("World1Progress", 1), ("World1Level1StarRating", 2), ("World1Level3StarRating", 3));
+		Start("_MainMenu", ("World1Progress", 1), ("World1Level1StarRating", 2), ("World1Level3StarRating", 3));
 		Run("tap PlayButton", "tap World1Button", "tap ArcadeButton");
 		See("Panel-Levels1,Level1/Star 1,Level1/Star 2,Level3/Lock", "Panel-World1,Level1/Star 3,Level1/Lock,Level2/Lock,Level2/Star 1,Level3/Star 1");
 		Run("drag 4,0 -4,0");
@@ -238,12 +229,12 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void WorldLocksFollowWorldsUnlocked()
 	{
-		Saved("_MainMenu", ("WorldsUnlocked", 4));
+		Start("_MainMenu", ("WorldsUnlocked", 4));
 		Run("tap PlayButton");
 		See("", "World2Button/lock,World3Button/lock,World4Button/lock");
 		Run("tap World4Button");
 		See("Panel-World4", "Panel-WorldSelect");
-		Saved("_MainMenu", ("WorldsUnlocked", 5));
+		Start("_MainMenu", ("WorldsUnlocked", 5));
 		Run("tap PlayButton");
 		Assert.Contains("One shot audio plays Locked", Run("tap World5Button", "show"));
 		See("Panel-WorldSelect,World5Button/lock,World5Button/Coming Soon");
@@ -252,7 +243,7 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void StoryWithASave()
 	{
-		Saved("_MainMenu", ("World1CurrentLevel", 3), ("World1CurrentScore", 500));
+		Start("_MainMenu", ("World1CurrentLevel", 3), ("World1CurrentScore", 500));
 		Run("tap PlayButton", "tap World1Button");
 		Assert.True(Enabled("ContinueGameButton"));
 		Run("tap ContinueGameButton");

@@ -43,7 +43,6 @@ namespace UnityEngine
 		public Type[] types;
 		public RequireComponent(Type t) { types = new[] { t }; }
 		public RequireComponent(Type t, Type t2) { types = new[] { t, t2 }; }
-		public RequireComponent(Type t, Type t2, Type t3) { types = new[] { t, t2, t3 }; }
 	}
 	[AttributeUsage(AttributeTargets.Method)]
 	public class ContextMenu : Attribute { public string menuItem; public ContextMenu(string name) { menuItem = name; } }
@@ -67,7 +66,7 @@ namespace UnityEngine
 					if (mi.Name == name && mi.GetParameters().Length <= 1 && !mi.IsGenericMethodDefinition) { m = mi; break; }
 			return methods[(t, name)] = m;
 		}
-		internal static bool Call(MonoBehaviour mb, string name, object arg = null, bool hasArg = false)
+		internal static bool Call(MonoBehaviour mb, string name, object arg = null)
 		{
 			MethodInfo m = Method(mb.GetType(), name);
 			if (m == null) return false;

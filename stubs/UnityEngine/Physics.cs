@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 		public float distance;
 		public Collider collider;
 		public Transform transform => collider?.transform;
@@ -28,8 +28,6 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask m) => m.value;
 		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 	}
-
-	[Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
 	public class Collider : Component
 	{
@@ -57,7 +55,7 @@ namespace UnityEngine
 		{
 			hit = default;
 			if (!Live || Inside(ray.origin) || !Hit(ray, out float t) || t > maxDistance) return false;
-			hit = new RaycastHit { point = ray.GetPoint(t), distance = t, collider = this, normal = -ray.direction };
+			hit = new RaycastHit { point = ray.GetPoint(t), distance = t, collider = this };
 			return true;
 		}
 		// Ray against this collider's oriented box in local space (distances stay world distances).
@@ -139,11 +137,7 @@ namespace UnityEngine
 			for (int i = 0; i < 4; i++) s = OnSegment(a, b, other.Closest(s));
 			return (other.Closest(s) - s).magnitude <= r;
 		}
-		public CollisionFlags Move(Vector3 motion)
-		{
-			transform.position += motion;
-			return CollisionFlags.None;
-		}
+		public void Move(Vector3 motion) => transform.position += motion;
 		public bool SimpleMove(Vector3 speed)
 		{
 			speed.y = 0;
