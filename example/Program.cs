@@ -12,6 +12,7 @@ public static class Program
 	{
 		Scenes.Setup();
 		Host.Echo = true;
+		PlayerPrefs.File = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DragonPathGame", "prefs.txt");
 		Host.Load(args.Length > 0 ? args[0] : "_Intro");
 		Host.Step();
 		string line;

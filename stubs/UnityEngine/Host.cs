@@ -21,7 +21,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			Engine.Reset();
-			PlayerPrefs.ints.Clear();
+			PlayerPrefs.File = null;
 			scenes.Clear();
 			LayerMask.ResetNames();
 			Log.Clear();

@@ -66,7 +66,26 @@ namespace UnityEngine
 	{
 		internal static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 		public static int GetInt(string key, int defaultValue = 0) => ints.TryGetValue(key, out int v) ? v : defaultValue;
-		public static void SetInt(string key, int value) => ints[key] = value;
+		public static void SetInt(string key, int value)
+		{
+			ints[key] = value;
+			if (file == null) return;
+			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+			System.IO.File.WriteAllLines(file, ints.Select(p => p.Key + "\t" + p.Value));
+		}
+		// The file that keeps the prefs between runs, as the engine does on disk: naming it loads it (a missing or
+		// unreadable file starts with no prefs), and each SetInt writes it. Null (Host.Reset) keeps them in memory only.
+		static string file;
+		public static string File
+		{
+			set
+			{
+				ints.Clear();
+				file = value;
+				try { if (file != null && System.IO.File.Exists(file)) foreach (var p in System.IO.File.ReadAllLines(file).Select(l => l.Split('\t'))) ints[p[0]] = int.Parse(p[1]); }
+				catch (Exception) { ints.Clear(); Debug.LogWarning("PlayerPrefs: " + file + " is unreadable, starting with no prefs"); }
+			}
+		}
 		public static IEnumerable<string> Keys => ints.Keys.OrderBy(k => k, StringComparer.Ordinal).ToList();
 	}
 }
