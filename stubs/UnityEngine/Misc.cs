@@ -64,7 +64,7 @@ namespace UnityEngine
 
 	public static class PlayerPrefs
 	{
-		internal static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+		static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 		public static int GetInt(string key, int defaultValue = 0) => ints.TryGetValue(key, out int v) ? v : defaultValue;
 		public static void SetInt(string key, int value)
 		{
