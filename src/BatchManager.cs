@@ -151,9 +151,9 @@ public class BatchManager : Singleton<BatchManager> {
 		if (LevelMenuTracker.Instance.InGameScene) {
 
 			game = GameObject.FindGameObjectWithTag ("GameLogic").GetComponent<GameLogic> ();
-			xMarkButton = GameObject.Find("XMarkButton").GetComponent<XMarkButton>();
-			markerButton = GameObject.Find("MarkerButton").GetComponent<MarkerButton>();
-			extraLifeButton = GameObject.Find("XtraLifeButton").GetComponent<ExtraLifeButton>();
+			xMarkButton = GameObject.Find("XMarkButton")?.GetComponent<XMarkButton>();
+			markerButton = GameObject.Find("MarkerButton")?.GetComponent<MarkerButton>();
+			extraLifeButton = GameObject.Find("XtraLifeButton")?.GetComponent<ExtraLifeButton>();
 			// All three buttons must exist, because the gift animation targets each of them.
 			if(xMarkButton && markerButton && extraLifeButton && game){
 				game.AnimateAllGifts();
@@ -169,7 +169,7 @@ public class BatchManager : Singleton<BatchManager> {
 		if (LevelMenuTracker.Instance.InGameScene) {
 
 			game = GameObject.FindGameObjectWithTag ("GameLogic").GetComponent<GameLogic> ();
-			xMarkButton = GameObject.Find("XMarkButton").GetComponent<XMarkButton>();
+			xMarkButton = GameObject.Find("XMarkButton")?.GetComponent<XMarkButton>();
 			if(xMarkButton && game){
 				game.AnimateXMarkGift();
 			}	
@@ -185,7 +185,7 @@ public class BatchManager : Singleton<BatchManager> {
 		if (LevelMenuTracker.Instance.InGameScene) {
 
 			game = GameObject.FindGameObjectWithTag ("GameLogic").GetComponent<GameLogic> ();
-			extraLifeButton = GameObject.Find("XtraLifeButton").GetComponent<ExtraLifeButton>();
+			extraLifeButton = GameObject.Find("XtraLifeButton")?.GetComponent<ExtraLifeButton>();
 			if(extraLifeButton && game){
 				game.AnimateExtraLifeGift();
 			}
@@ -201,7 +201,7 @@ public class BatchManager : Singleton<BatchManager> {
 		if (LevelMenuTracker.Instance.InGameScene) {
 
 			game = GameObject.FindGameObjectWithTag ("GameLogic").GetComponent<GameLogic> ();
-			markerButton = GameObject.Find("MarkerButton").GetComponent<MarkerButton>();
+			markerButton = GameObject.Find("MarkerButton")?.GetComponent<MarkerButton>();
 			if(markerButton && game){
 				game.AnimateMarkerGift();
 			}

@@ -25,11 +25,13 @@ public class Checkpoint : MonoBehaviour {
     void Awake() {
         NotificationCenter.DefaultCenter.AddObserver(this, "EnterDrawMode");
         NotificationCenter.DefaultCenter.AddObserver(this, "EnterViewMode");
+        game = GameObject.FindGameObjectWithTag("GameLogic").GetComponent<GameLogic>();
+        // Captured before any tween runs so EnterViewMode can restore the authored size.
+        startScale = transform.localScale;
     }
  
 	// Use this for initialization
 	void Start () {
-        game = GameObject.FindGameObjectWithTag("GameLogic").GetComponent<GameLogic>();
         if (!game) {
             Debug.LogWarning("Game Logic is not attached to Checkpoint: " + name);
         }
@@ -43,8 +45,6 @@ public class Checkpoint : MonoBehaviour {
             Debug.LogWarning("No Fail Checkpoint Sound is attached to Checkpoint: " + name);
         }
         consumed = false;
-        // Captured before any tween runs so EnterViewMode can restore the authored size.
-        startScale = transform.localScale;
     }
     
     // Update is called once per frame

@@ -27,19 +27,19 @@ public class Consumable : MonoBehaviour {
         NotificationCenter.DefaultCenter.AddObserver(this, "EnterViewMode");
         NotificationCenter.DefaultCenter.AddObserver(this, "ShowArrow");
         NotificationCenter.DefaultCenter.AddObserver(this, "HideArrow");
+        game = GameObject.FindGameObjectWithTag("GameLogic").GetComponent<GameLogic>();
+        // Captured before any tween so EnterViewMode restores the authored scale.
+        startScale = transform.localScale;
     }
  
 	// Use this for initialization
 	void Start () {
-        game = GameObject.FindGameObjectWithTag("GameLogic").GetComponent<GameLogic>();
         if (!game) {
             Debug.LogWarning("Game Logic is not attached to Consumable: " + name);
         }
         if (!eatClip1 || !eatClip2 || !eatClip3 || !eatClip4) {
             Debug.LogWarning("Eat Audio Clip X is not attached to Consumable: " + name);
         }
-        // Captured before any tween so EnterViewMode restores the authored scale.
-        startScale = transform.localScale;
     }
  
     public void EnterDrawMode() {

@@ -27,6 +27,7 @@ public class ConsumableGift : MonoBehaviour {
  
     public prizeEnum prize = prizeEnum.RandomPrize;
     private Vector3 startScale;
+    private bool eaten;
  
     void Awake() {
         NotificationCenter.DefaultCenter.AddObserver(this, "EnterDrawMode");
@@ -37,8 +38,8 @@ public class ConsumableGift : MonoBehaviour {
 	void Start () {
         bool giftRemains = false;
         // Set when this gift is not a pending story gift and should instead get a random chance to
-        // appear.
-        bool newGame = false;
+        // appear; outside story mode every gift gets that chance.
+        bool newGame = !LevelMenuTracker.Instance.StoryMode;
  
         // Check whether the gift should be activated on story mode, level reset (a new game)
         if (LevelMenuTracker.Instance.StoryMode) {
@@ -142,7 +143,8 @@ public class ConsumableGift : MonoBehaviour {
     }
  
     void OnTriggerEnter(Collider collision) {
-        if (collision.gameObject.tag == "Player" && !game.IsPlayerDead()) {
+        if (collision.gameObject.tag == "Player" && !game.IsPlayerDead() && !eaten) {
+            eaten = true;
             gp.SetActive(false);
             // Glow is removed immediately; the box itself goes after frame end.
             Destroy(gp);
@@ -195,7 +197,7 @@ public class ConsumableGift : MonoBehaviour {
                     break;
             }
             AudioSource.PlayClipAtPoint(giftboxClip, Camera.main.transform.position);
-            // No flag or collider change guards against a second trigger before destruction.
+            // eaten keeps a second trigger before destruction from granting the prize again.
             StartCoroutine(WaitThenDestroy());
         }
     }

@@ -23,11 +23,14 @@ public class FinishSpikeTrap : MonoBehaviour
 		NotificationCenter.DefaultCenter.AddObserver(this, "ToggleFinishSpikeTrap");
 		NotificationCenter.DefaultCenter.AddObserver(this, "EnterDrawMode");
 		NotificationCenter.DefaultCenter.AddObserver(this, "EnterViewMode");
+		game = GameObject.FindGameObjectWithTag("GameLogic").GetComponent<GameLogic>();
+		// This is the authored scale, which EnterViewMode restores after draw mode shrinks the
+		// trap.
+		startScale = gameObject.transform.localScale;
 	}
 	
 	void Start () 
 	{
-		game = GameObject.FindGameObjectWithTag("GameLogic").GetComponent<GameLogic>();
 		if(!game)
 		{
 			Debug.LogWarning("Game Logic is not attached to Finish Spike Trap: " + this.name);
@@ -55,10 +58,6 @@ public class FinishSpikeTrap : MonoBehaviour
 			spikesOn = false;
 			
 		}
-
-		// This is the authored scale, which EnterViewMode restores after draw mode shrinks the
-		// trap.
-		startScale = gameObject.transform.localScale;
 	}
 	
 	// ______________________________________________________________

@@ -20,13 +20,13 @@ public class FollowObjectWithOffset : MonoBehaviour
 		float dist = Vector3.Distance(new Vector3(transform.position.x, 0.0f, transform.position.z), new Vector3(target.position.x - offset.x, 0.0f, target.position.z - offset.z));
 
 		// Factor is deltaTime times smoothTime: 0.3 at 60 fps closes 0.5% of the gap per frame.
-		float newPosX = Mathf.Lerp(transform.position.x, target.position.x, Time.deltaTime * smoothTime);
-		float newPosZ = Mathf.Lerp(transform.position.z, target.position.z, Time.deltaTime * smoothTime);
+		float newPosX = Mathf.Lerp(transform.position.x, target.position.x - offset.x, Time.deltaTime * smoothTime);
+		float newPosZ = Mathf.Lerp(transform.position.z, target.position.z - offset.z, Time.deltaTime * smoothTime);
 
 		// Within minDist the follower holds still.
 		if (dist > minDist) 
 		{
-			transform.position = new Vector3(newPosX - offset.x, transform.position.y, newPosZ - offset.z);
+			transform.position = new Vector3(newPosX, transform.position.y, newPosZ);
 		}
 	}
 }

@@ -14,18 +14,17 @@ public class Hole : MonoBehaviour
 		// These names match the mode handlers below.
 		NotificationCenter.DefaultCenter.AddObserver(this, "EnterDrawMode");
 		NotificationCenter.DefaultCenter.AddObserver(this, "EnterViewMode");
+		game = GameObject.FindGameObjectWithTag("GameLogic").GetComponent<GameLogic>();
+		// EnterViewMode restores this after draw mode shrinks the hole to 0.001.
+		startScale = gameObject.transform.localScale;
 	}
 
 	void Start () 
 	{
-		game = GameObject.FindGameObjectWithTag("GameLogic").GetComponent<GameLogic>();
 		if(!game)
 		{
 			Debug.LogWarning("Game Logic is not attached to Hole: " + this.name);
 		}
-
-		// EnterViewMode restores this after draw mode shrinks the hole to 0.001.
-		startScale = gameObject.transform.localScale;
 	}
 
 	// ______________________________________________________________

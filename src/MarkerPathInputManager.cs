@@ -63,7 +63,7 @@ public class MarkerPathInputManager : MonoBehaviour {
         if(!destObjectPrefab) {
             Debug.LogError("No Destination Object prefab defined! Please define a prefab in the Marker Path Input Manager component");
         }
-        if(!destObjectPrefab.GetComponent<DestinationObject>()) {
+        else if(!destObjectPrefab.GetComponent<DestinationObject>()) {
             Debug.LogError("Destination Object prefab (" + destObjectPrefab.name + ") must have the Destination Object component!");
         }
         
@@ -150,6 +150,7 @@ public class MarkerPathInputManager : MonoBehaviour {
                             pathStarted == false &&  //this first statement must be here b/c NameError
                             game.MarkerPathDrawingEnabled()) {
                             destObject = markerFollower.markerDestObject;
+                            turnShitOff = false;
                         }
                         else if(pathStarted == false && game.MarkerPathDrawingEnabled()) {
                             destObject = Instantiate(destObjectPrefab, objectOnPath.transform.position, objectOnPath.transform.rotation) as GameObject;

@@ -170,8 +170,8 @@ public class PathFollower: MonoBehaviour {
         if (currentNode == currentPath.Count - 1) {
             pathBehind.Add(currentPath[currentPath.Count - 1]);
 
-            // The faded line needs more than two points, counting the final node just added.
-            if (pathBehind.Count > 2) { // can't make line with 1 node
+            // The faded line needs at least two points, counting the final node just added.
+            if (pathBehind.Count >= 2) { // can't make line with 1 node
                 for (int i = 0; i < pathBehind.Count; i++) {
                     // Drops walked points to 0.01, below the live path's 0.03, so the live line
                     // draws above the faded ones.
@@ -283,8 +283,8 @@ public class PathFollower: MonoBehaviour {
         // currentPath.
         pathLine.points3.RemoveAt(currentPath.Count);
         pathLine.drawEnd = currentPath.Count - 1;
-        // One node cannot form a line, matching PathHasNodes needing more than one.
-        if (currentPath.Count == 1) {
+        // One node or none cannot form a line, matching PathHasNodes needing more than one.
+        if (currentPath.Count <= 1) {
             pathLineEnabled = false;
         }
     }

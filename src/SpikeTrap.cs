@@ -47,11 +47,12 @@ public class SpikeTrap : MonoBehaviour
 		case colorEnum.Purple : NotificationCenter.DefaultCenter.AddObserver(this, "ToggleSpikeTrapPurple");		break;
 		default : NotificationCenter.DefaultCenter.AddObserver(this, "ToggleSpikeTrap");		break;
 		}
+		game = GameObject.FindGameObjectWithTag("GameLogic").GetComponent<GameLogic>();
+		startScale = gameObject.transform.localScale;
 	}
 	
 	void Start () 
 	{
-		game = GameObject.FindGameObjectWithTag("GameLogic").GetComponent<GameLogic>();
 		if(!game)
 		{
 			Debug.LogWarning("Game Logic is not attached to Spike Trap: " + this.name);
@@ -80,8 +81,6 @@ public class SpikeTrap : MonoBehaviour
 			spikesOn = false;
 			gameObject.GetComponent<BoxCollider>().enabled = false;
 		}
-		
-		startScale = gameObject.transform.localScale;
 		
 		// Only self-running traps start a timer here. Timed switch traps start one when a switch
 		// turns them off.
@@ -155,7 +154,7 @@ public class SpikeTrap : MonoBehaviour
 				if(toggleWithSwitch && timed)
 				{
 					// immediately begin the timer for toggle on
-					StartCoroutine(WaitThenToggleSpikeTrap());
+					StartCoroutine("WaitThenToggleSpikeTrap");
 				}
 			}
 			else
@@ -163,6 +162,8 @@ public class SpikeTrap : MonoBehaviour
 				// Turn Spikes On
 				// Show CloseCalLZone
 				closeCallZone.GetComponent<CloseCallZone>().Show();
+				// Turning on ends a pending switch timer, so a switch that turns the trap back on leaves it on.
+				StopCoroutine("WaitThenToggleSpikeTrap");
 				gameObject.GetComponent<Animation>().PlayQueued("Spike_On");
 				spikesOn = true;
 				gameObject.GetComponent<BoxCollider>().enabled = true;

@@ -13,11 +13,12 @@ public class Spikes : MonoBehaviour
 	{
 		NotificationCenter.DefaultCenter.AddObserver(this, "EnterDrawMode");
 		NotificationCenter.DefaultCenter.AddObserver(this, "EnterViewMode");
+		game = GameObject.FindGameObjectWithTag("GameLogic").GetComponent<GameLogic>();
+		startScale = gameObject.transform.localScale;
 	}
 	
 	void Start () 
 	{
-		game = GameObject.FindGameObjectWithTag("GameLogic").GetComponent<GameLogic>();
 		if(!game)
 		{
 			Debug.LogWarning("Game Logic is not attached to Spikes: " + this.name);
@@ -26,8 +27,6 @@ public class Spikes : MonoBehaviour
 		{
 			Debug.LogWarning("No Appear Particle attached to Spikes: " + this.name);
 		}
-		
-		startScale = gameObject.transform.localScale;
 	}
 
 	// ______________________________________________________________

@@ -44,8 +44,9 @@ public class UpdatePageID : MonoBehaviour {
 		}
 		else
 		{
-			// With no page centred, the index falls back to page 1.
+			// With no page centred, the index falls back to page 1 until a page is centred again.
 			LevelMenuTracker.Instance.LevelMenu = 1;
+			previousPageHolder = string.Empty;
 		}
 	}
 }

@@ -176,6 +176,9 @@ public class MenuJobTests : GameTest
 		Assert.Equal("Enjoy", Text("Panel-Bonus IAP Menu/Message"));
 		Assert.Equal(1, Played("ToolboxMenu", "showToolboxMenu"));
 		Assert.Equal(4, Pref("NumberOfXMarks"));
+		GameObject.Find("XtraLifeButton").SetActive(false);
+		Assert.DoesNotContain("error", Run("offer \"More\" BONUS_POWER_UP_PACK=1 MARKERS=2"));
+		Assert.Equal(24, Pref("NumberOfMarkers"));
 	}
 
 	[Fact]

@@ -125,6 +125,9 @@ public class PlayJobTests : GameTest
 		Assert.Equal("1", Text("XMarkButton/Count"));
 		Assert.NotNull(GameObject.Find("Finish/FinishGlow(Clone)"));
 		Assert.True(Shown("Level Complete Panel Story"));
+		Play(3, 2);
+		var shown = Enumerable.Range(0, 12).Count(_ => { Host.Load("World"); Host.Step(); return Shown("Gift"); });
+		Assert.InRange(shown, 1, 11);
 		NoErrors();
 	}
 

@@ -117,6 +117,20 @@ public class PlayRuleTests : GameTest
 	}
 
 	[Fact]
+	public void ASwitchThatTurnsATimedTrapBackOnLeavesItOn()
+	{
+		Play(4, 1);
+		var trap = GameObject.Find("TimedSwitchSpikeTrap").GetComponent<BoxCollider>();
+		Go("-10,0 -6,-3 -6,0 -6,-3 -6,-6 0,-6 0,0 10,0", 3);
+		Assert.False(trap.enabled);
+		Run("wait 3");
+		Assert.True(trap.enabled);
+		Run("wait 1.5");
+		Assert.Equal("2", Text("DrawNumLabel"));
+		NoErrors();
+	}
+
+	[Fact]
 	public void GenConsumableSpawnsEveryPieOfItsList()
 	{
 		Play(1, 2);
