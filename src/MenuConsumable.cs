@@ -28,7 +28,7 @@ public class MenuConsumable : MonoBehaviour
 		AudioSource.PlayClipAtPoint(appearClip, Camera.main.transform.position);
 		// Effects come from the spawn pool, so the pooled object is positioned and rotated before
 		// it is activated.
-		GameObject effect =(GameObject)CFX_SpawnSystem.GetNextObject(appearParticle, false);	
+		GameObject effect = CFX_SpawnSystem.GetNextObject(appearParticle, false);	
 		effect.transform.position = this.transform.position;
 		effect.transform.rotation = Quaternion.Euler(90,0,0);
 		effect.SetActive(true);
@@ -48,7 +48,7 @@ public class MenuConsumable : MonoBehaviour
 		//Handles collision between the consumable and the player
 		if (collision.gameObject.tag == "Player")
 		{
-			GameObject effect =(GameObject)CFX_SpawnSystem.GetNextObject(eatParticle, false);	
+			GameObject effect = CFX_SpawnSystem.GetNextObject(eatParticle, false);	
 			effect.transform.position = this.transform.position;
 			effect.transform.rotation = Quaternion.Euler(270,0,0);
 			effect.SetActive(true);

@@ -175,8 +175,7 @@ public class PathFollower: MonoBehaviour {
                 for (int i = 0; i < pathBehind.Count; i++) {
                     // Drops walked points to 0.01, below the live path's 0.03, so the live line
                     // draws above the faded ones.
-                    Vector3 vectTemp = new Vector3(pathBehind[i].x, deadPathYOffset, pathBehind[i].z);
-                    pathBehind[i] = vectTemp;
+                    pathBehind[i] = new Vector3(pathBehind[i].x, deadPathYOffset, pathBehind[i].z);
                 }
 
                 deadPaths.Add(new VectorLine("Path" + deadPaths.Count, pathBehind, deadLineTex, lineSize, LineType.Continuous, Joins.Weld));
@@ -215,12 +214,12 @@ public class PathFollower: MonoBehaviour {
 
                 if (energy < 50) {
                     // Blend from red to yellow for 0-50 energy
-                    float normalizedEnergy = (float)energy / 50.0f;
+                    float normalizedEnergy = energy / 50.0f;
                     progressBarForeground.GetComponent<UIFilledSprite>().color = Color.Lerp(Color.red, Color.yellow, normalizedEnergy);
                 }
                 else if (energy <= 100) {
                     // Blend from yellow to green for 50-100 energy
-                    float normalizedEnergy = (float)(energy - 50) / 50.0f;
+                    float normalizedEnergy = (energy - 50) / 50.0f;
                     progressBarForeground.GetComponent<UIFilledSprite>().color = Color.Lerp(Color.yellow, Color.green, normalizedEnergy);
                 }
 
