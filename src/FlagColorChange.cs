@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class FlagColorChange : MonoBehaviour
 {
-	public FlagColorChange()
-	{
-	}
 	void Start()
 	{
 	}

@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class FlagShake : MonoBehaviour
 {
-	public FlagShake()
-	{
-	}
 	void Start()
 	{
 	}

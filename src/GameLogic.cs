@@ -327,9 +327,7 @@ public class GameLogic : MonoBehaviour {
 		if (pathIsFinished){
 			//If we are in view mode, then we should draw just the chosen path on Go
 			if (viewModeShown){
-				// "& 0x1F" keeps the shift within 0-31. If the layer name is missing, NameToLayer
-				// returns -1, which masks to bit 31 rather than throwing.
-				Camera.main.cullingMask = Camera.main.cullingMask | (1 << (LayerMask.NameToLayer("DrawPath") & 0x1F));
+				Camera.main.cullingMask = Camera.main.cullingMask | (1 << LayerMask.NameToLayer("DrawPath"));
 				EnableMovement();
 			}
 			//If we are in draw mode, then we should draw both paths on Go
@@ -337,8 +335,8 @@ public class GameLogic : MonoBehaviour {
 				// -1 sets every bit, so all layers are shown. The path-input and marker layers are
 				// then removed again.
 				Camera.main.cullingMask = -1;
-				Camera.main.cullingMask &= ~(1 << (LayerMask.NameToLayer("PathInputObject") & 0x1F));
-				Camera.main.cullingMask &= ~(1 << (LayerMask.NameToLayer("Marker") & 0x1F));
+				Camera.main.cullingMask &= ~(1 << LayerMask.NameToLayer("PathInputObject"));
+				Camera.main.cullingMask &= ~(1 << LayerMask.NameToLayer("Marker"));
 				AudioSource.PlayClipAtPoint(appearSound, Camera.main.transform.position);
 				if (Hard)
 				{
@@ -1096,20 +1094,20 @@ public class GameLogic : MonoBehaviour {
 	private IEnumerator WaitThenShowDrawMode(){
 		if (Hard){
 			yield return new WaitForSeconds(0.5f);
-			Camera.main.cullingMask = Camera.main.cullingMask | (1 << (LayerMask.NameToLayer("Marker") & 0x1F));
+			Camera.main.cullingMask = Camera.main.cullingMask | (1 << LayerMask.NameToLayer("Marker"));
 			
 			NotificationCenter.DefaultCenter.PostNotification(this, "EnterDrawMode");
-			Camera.main.cullingMask = Camera.main.cullingMask | (1 << (LayerMask.NameToLayer("DrawPath") & 0x1F)) | (1 << (LayerMask.NameToLayer("PathInputObject") & 0x1F)) | (1 << (LayerMask.NameToLayer("PathDestObject") & 0x1F));
+			Camera.main.cullingMask = Camera.main.cullingMask | (1 << LayerMask.NameToLayer("DrawPath")) | (1 << LayerMask.NameToLayer("PathInputObject")) | (1 << LayerMask.NameToLayer("PathDestObject"));
 			EnablePathDrawing();
 		}else{
-			Camera.main.cullingMask = Camera.main.cullingMask | (1 << (LayerMask.NameToLayer("Marker") & 0x1F));
+			Camera.main.cullingMask = Camera.main.cullingMask | (1 << LayerMask.NameToLayer("Marker"));
 			
 			NotificationCenter.DefaultCenter.PostNotification(this, "EnterDrawMode");
 			// In the normal mode the EnterDrawMode listeners get 0.5s before the path layers come
 			// back. In Hard mode the wait comes first and both happen together.
 			yield return new WaitForSeconds(0.5f);
 			//order here is important, so make sure we draw the lines only AFTER switching cameras
-			Camera.main.cullingMask = Camera.main.cullingMask | (1 << (LayerMask.NameToLayer("DrawPath") & 0x1F)) | (1 << (LayerMask.NameToLayer("PathInputObject") & 0x1F)) | (1 << (LayerMask.NameToLayer("PathDestObject") & 0x1F));
+			Camera.main.cullingMask = Camera.main.cullingMask | (1 << LayerMask.NameToLayer("DrawPath")) | (1 << LayerMask.NameToLayer("PathInputObject")) | (1 << LayerMask.NameToLayer("PathDestObject"));
 			EnablePathDrawing();
 		}
 	}
@@ -1117,11 +1115,11 @@ public class GameLogic : MonoBehaviour {
 	private IEnumerator WaitThenShowViewMode(){
 		if (Hard){
 			yield return new WaitForSeconds(0.5f);
-			Camera.main.cullingMask = Camera.main.cullingMask & ~(1 << (LayerMask.NameToLayer("DrawPath") & 0x1F)) & ~(1 << (LayerMask.NameToLayer("Marker") & 0x1F)) & ~(1 << (LayerMask.NameToLayer("PathInputObject") & 0x1F)) & ~(1 << (LayerMask.NameToLayer("PathDestObject") & 0x1F));
+			Camera.main.cullingMask = Camera.main.cullingMask & ~(1 << LayerMask.NameToLayer("DrawPath")) & ~(1 << LayerMask.NameToLayer("Marker")) & ~(1 << LayerMask.NameToLayer("PathInputObject")) & ~(1 << LayerMask.NameToLayer("PathDestObject"));
 			NotificationCenter.DefaultCenter.PostNotification(this, "EnterViewMode");
 			DisablePathDrawing();
 		}else{
-			Camera.main.cullingMask = Camera.main.cullingMask & ~(1 << (LayerMask.NameToLayer("DrawPath") & 0x1F)) & ~(1 << (LayerMask.NameToLayer("Marker") & 0x1F)) & ~(1 << (LayerMask.NameToLayer("PathInputObject") & 0x1F)) & ~(1 << (LayerMask.NameToLayer("PathDestObject") & 0x1F));
+			Camera.main.cullingMask = Camera.main.cullingMask & ~(1 << LayerMask.NameToLayer("DrawPath")) & ~(1 << LayerMask.NameToLayer("Marker")) & ~(1 << LayerMask.NameToLayer("PathInputObject")) & ~(1 << LayerMask.NameToLayer("PathDestObject"));
 			NotificationCenter.DefaultCenter.PostNotification(this, "EnterViewMode");
 			// Drawing stays enabled for 0.5s after the path layers are hidden. In Hard mode the
 			// wait comes before the layers are hidden instead.

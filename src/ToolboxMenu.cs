@@ -4,9 +4,6 @@ using UnityEngine;
 /// </summary>
 public class ToolboxMenu : MonoBehaviour
 {
-    public ToolboxMenu()
-    {
-    }
 	
     private void Awake()
     {
