@@ -49,8 +49,6 @@ public class BatchManager : Singleton<BatchManager> {
 
 		BatchPlugin.Push.Setup ();
 		BatchPlugin.StartPlugin (BatchConfig);
-		// Registration runs after StartPlugin; the existing note says iOS gives up if it is called
-		// too early.
 		BatchPlugin.Push.RegisterForRemoteNotifications (); //iOS will give up if it's run to soon
 
 	}

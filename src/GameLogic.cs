@@ -458,11 +458,11 @@ public class GameLogic : MonoBehaviour {
 					}
 					
 					//save the level progress so we can go there in story mode
-					string progressPreftring = "World" + world.ToString() + "Progress";
-					int progress = PlayerPrefs.GetInt(progressPreftring);
+					string progressPrefString = "World" + world.ToString() + "Progress";
+					int progress = PlayerPrefs.GetInt(progressPrefString);
 					// Progress is a high-water mark: replaying an earlier level never lowers it.
 					if (progress < level){
-						PlayerPrefs.SetInt(progressPreftring,level);
+						PlayerPrefs.SetInt(progressPrefString,level);
 					}
 				}			
 
@@ -739,7 +739,7 @@ public class GameLogic : MonoBehaviour {
 			
 			HOTween.To(drawButton.transform, 0.5f, hideSmallFromBelow);
 
-			string storyPrefString = "World" + world.ToString() + "Progress";
+			string progressPrefString = "World" + world.ToString() + "Progress";
 			
 			if (isFinalLevelInWorld){
 				if (PlayerPrefs.GetInt("WorldsUnlocked")<world+1){
@@ -747,9 +747,9 @@ public class GameLogic : MonoBehaviour {
 				}
 			}
 			
-			int progress = PlayerPrefs.GetInt(storyPrefString);
+			int progress = PlayerPrefs.GetInt(progressPrefString);
 			if (progress < level){
-				PlayerPrefs.SetInt(storyPrefString,level);
+				PlayerPrefs.SetInt(progressPrefString,level);
 			}
 		}
 	}

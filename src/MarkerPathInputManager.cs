@@ -280,14 +280,14 @@ public class MarkerPathInputManager : MonoBehaviour {
                 
                 // A held press with no drawing target keeps erasing while it stays on a character
                 // after an erase has begun.
-                RaycastHit hitInfo2;
+                RaycastHit hitInfo;
                 if(Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), 
-                    out hitInfo2,Mathf.Infinity, pathInputObjectLayer)) {
-                    if(hitInfo2.transform.parent == null) {
-                        Debug.LogError(hitInfo2.transform.name + " is using the PathInputObject layer, but does not have a parent object with either a MarkerFollower or a DestinationObject component!");
+                    out hitInfo,Mathf.Infinity, pathInputObjectLayer)) {
+                    if(hitInfo.transform.parent == null) {
+                        Debug.LogError(hitInfo.transform.name + " is using the PathInputObject layer, but does not have a parent object with either a MarkerFollower or a DestinationObject component!");
                         return;
                     }
-                    GameObject obj = hitInfo2.transform.parent.gameObject;  
+                    GameObject obj = hitInfo.transform.parent.gameObject;  
                     
                     if(obj.GetComponent<MarkerFollower>() && eraseStarted == true) {
                         objectOnPath = obj;

@@ -13,10 +13,10 @@ public class ScreenFit : MonoBehaviour
 		
 		// Dividing by the sine of the camera pitch stretches the plane's depth so a tilted camera
 		// still sees it edge to edge; at 90 degrees the factor is 1.
-		float scaleAdjX = planeHeight / 10.0f / Mathf.Sin(Camera.main.transform.eulerAngles.x * Mathf.Deg2Rad);
-		float scaleAdjZ = planeWidth / 10.0f;
+		float scaleAdjZ = planeHeight / 10.0f / Mathf.Sin(Camera.main.transform.eulerAngles.x * Mathf.Deg2Rad);
+		float scaleAdjX = planeWidth / 10.0f;
 		
-		transform.localScale = new Vector3(scaleAdjZ , 1, scaleAdjX);
+		transform.localScale = new Vector3(scaleAdjX , 1, scaleAdjZ);
 	}
 	
 	// Update is called once per frame
